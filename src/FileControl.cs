@@ -24,7 +24,7 @@ namespace AvatarQuiz
             XmlSerializer myDataSerializer;
 
             // Callers pass the name without an extension, since ".xml" is always appended.
-            string newFile = filename + ".xml";
+            string newFile = (filename + ".xml").Replace('\\', Path.DirectorySeparatorChar);
             
             // FileMode.Create truncates an existing file before writing.
             myWriter = new FileStream(newFile, FileMode.Create, FileAccess.Write);
@@ -41,7 +41,7 @@ namespace AvatarQuiz
             FileStream myWriter;
             XmlSerializer myDataSerializer;
 
-            string newFile = filename + ".xml";
+            string newFile = (filename + ".xml").Replace('\\', Path.DirectorySeparatorChar);
 
             myWriter = new FileStream(newFile, FileMode.Create, FileAccess.Write);
 
@@ -59,7 +59,7 @@ namespace AvatarQuiz
             XmlSerializer myDataSerializer;
             XmlReader myXmlReader;
 
-            string newFile = filename + ".xml";
+            string newFile = (filename + ".xml").Replace('\\', Path.DirectorySeparatorChar);
 
             // Replaced by the deserialized object below.
             Questions myData = new Questions();
@@ -84,7 +84,7 @@ namespace AvatarQuiz
             XmlReader myXmlReader;
 
             // The same ".xml" suffix rule applies as in SaveAnswers.
-            string newFile = filename + ".xml";
+            string newFile = (filename + ".xml").Replace('\\', Path.DirectorySeparatorChar);
 
             Answers myData = new Answers();
 
