@@ -3,7 +3,6 @@
 // render states. Nothing is rendered: values set are kept, and the text drawn through SpriteBatch
 // is recorded by ScreenText, which prints each presented frame whose text changed.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
