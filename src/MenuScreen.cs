@@ -125,7 +125,7 @@ namespace AvatarQuiz
             Viewport viewport = ScreenManager.ViewPort;
             Rectangle safeArea = viewport.TitleSafeArea;
 
-            // Every row is one line of the font high.
+            // Every row is at least one line of the font high.
             float lineHeight = font.MeasureString("X").Y;
 
             // While transitioning the text slides in from the left and out to the right.
@@ -161,7 +161,8 @@ namespace AvatarQuiz
                 else
                     spriteBatch.DrawString(font, text, position, entryColor);
 
-                y += lineHeight;
+                // An entry whose text runs over several lines pushes the next one down.
+                y += Math.Max(lineHeight, textSize.Y);
             }
 
             spriteBatch.End();

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;
 
 namespace AvatarQuiz
@@ -145,9 +144,9 @@ namespace AvatarQuiz
         #region Invites
 
         /// <summary>
-        /// Handles an accepted invite: leaves any current session, joins the invited one for the
-        /// gamer who accepted it and returns to the main menu (the game has no lobby). If joining
-        /// fails, the main menu comes up with the error explained over it.
+        /// Handles an accepted invite: leaves any current session, joins the invited one with one
+        /// local gamer and returns to the main menu (the game has no lobby). If joining fails (in
+        /// trial mode it always does), the main menu comes up with the error explained over it.
         /// </summary>
         public static void InviteAccepted(ScreenManager screenManager, InviteAcceptedEventArgs e)
         {
@@ -158,7 +157,7 @@ namespace AvatarQuiz
 
             try
             {
-                NetworkSession networkSession = NetworkSession.JoinInvited(new SignedInGamer[] { e.Gamer });
+                NetworkSession networkSession = NetworkSession.JoinInvited(1);
 
                 NetworkSessionComponent component = new NetworkSessionComponent(screenManager, networkSession);
 
