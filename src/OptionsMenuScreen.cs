@@ -177,6 +177,7 @@ namespace AvatarQuiz
             // matches what was shown.
             ScreenManager.GameSettings.SFXVolume = sfxVolume;
             ScreenManager.GameSettings.MusicVolume = musicVolume;
+            ScreenManager.GameSettings.ButtonConfig = buttonConfig;
             ScreenManager.ButtonConfig.SetButtonOrder(buttonConfig);
             ScreenManager.ButtonConfig.SetButtonPositions(buttonPositions);
             ScreenManager.GameSettings.AIActive = aiActive;
