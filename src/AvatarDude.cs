@@ -217,18 +217,16 @@ namespace AvatarQuiz
         }
 
         /// <summary>
-        /// A celebrating, clapping or laughing animation, picked at random.
+        /// A celebrating or clapping animation, picked at random.
         /// </summary>
         public AvatarAnimation SetHappyAnimation()
         {
-            switch (random.Next(3))
+            switch (random.Next(2))
             {
                 case 0:
                     return new AvatarAnimation(AvatarAnimationPreset.Celebrate);
-                case 1:
-                    return new AvatarAnimation(AvatarAnimationPreset.Clap);
                 default:
-                    return new AvatarAnimation(IsFemale() ? AvatarAnimationPreset.FemaleLaugh : AvatarAnimationPreset.MaleLaugh);
+                    return new AvatarAnimation(AvatarAnimationPreset.Clap);
             }
         }
 

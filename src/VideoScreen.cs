@@ -64,7 +64,8 @@ namespace AvatarQuiz
         /// </summary>
         public override void UnloadContent()
         {
-            videoPlayer.Stop();
+            // Disposing the player stops the trailer it is playing.
+            videoPlayer.Dispose();
             MediaPlayer.Resume();
 
             content.Unload();
