@@ -529,6 +529,25 @@ namespace Microsoft.Xna.Framework
             return result;
         }
 
+        /// <summary>
+        /// Element by element linear interpolation from matrix1 (amount 0) to matrix2 (amount 1).
+        /// </summary>
+        public static Matrix Lerp(Matrix matrix1, Matrix matrix2, float amount)
+        {
+            float[] a = matrix1.ToArray();
+            float[] b = matrix2.ToArray();
+            for (int i = 0; i < 16; i++)
+                a[i] += (b[i] - a[i]) * amount;
+            return new Matrix(a[0], a[1], a[2], a[3], a[4], a[5], a[6], a[7],
+                              a[8], a[9], a[10], a[11], a[12], a[13], a[14], a[15]);
+        }
+
+        float[] ToArray()
+        {
+            return new float[] { M11, M12, M13, M14, M21, M22, M23, M24,
+                                 M31, M32, M33, M34, M41, M42, M43, M44 };
+        }
+
         public static Matrix operator *(Matrix a, Matrix b)
         {
             Matrix r;
