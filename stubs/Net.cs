@@ -592,14 +592,6 @@ namespace Microsoft.Xna.Framework.Net
         }
 
         /// <summary>
-        /// Joins the session that the given local gamers were invited to.
-        /// </summary>
-        public static NetworkSession JoinInvited(IEnumerable<SignedInGamer> localGamers)
-        {
-            return JoinInvited(new List<SignedInGamer>(localGamers).Count);
-        }
-
-        /// <summary>
         /// TEST HOOK: a gamer accepts an invite to a session: remembers it for JoinInvited and raises
         /// InviteAccepted.
         /// </summary>
