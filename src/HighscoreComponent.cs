@@ -228,7 +228,7 @@ namespace AvatarQuiz
                 if (this.storageDevice != null)
                 {
                     this.HighscoreLists.ResetScores();
-                    this.HighscoreLists.Load(this.storageDevice, titleName);
+                    this.isLoaded = this.HighscoreLists.Load(this.storageDevice, titleName);
                     DoLoad = false;
                     if (this.HighscoreLists.AggregatedScores.Count > 0)
                         HighscoresChanged(this, HighscoreLists.AggregatedScores[0]);
