@@ -147,7 +147,7 @@ namespace AvatarQuiz
                 {
                     StorageContainer container = device.OpenContainer(containerName);
                     string filepath = Path.Combine(container.Path, filename);
-                    FileStream stream = File.Open(filepath, FileMode.OpenOrCreate, FileAccess.Write);
+                    FileStream stream = File.Open(filepath, FileMode.Create, FileAccess.Write);
                     StreamWriter stream_writer = new StreamWriter(stream);
 
                     // Sorting empties the old list, and Records is replaced by the sorted copy.

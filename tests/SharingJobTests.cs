@@ -26,6 +26,7 @@ namespace AvatarQuiz.Tests
                 game.ToMainMenu();
                 HighScoreComponent host = game.Game.Components.OfType<HighScoreComponent>().Single();
                 ScreenManager screens = game.Game.Components.OfType<ScreenManager>().Single();
+                // A trial may not host: the privilege error leaves the component without a session.
                 Assert.Null(host.NetworkSession);
 
                 Guide.SimulateTrialMode = false;
@@ -46,6 +47,7 @@ namespace AvatarQuiz.Tests
                 Assert.Null(other.NetworkSession);
                 game.Game.Components.Add(other);
 
+                // Five seconds on it finds the host, joins and sends; the host merges and leaves.
                 for (int frame = 0; frame < 600 && !screens.HighScoresGlobal.Contains("Guest"); frame++)
                     game.Frames(1);
                 const string merged = "1. Guest - 900 (90% Correct)\n2. Host - 500 (50% Correct)\n";
