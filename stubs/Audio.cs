@@ -17,13 +17,6 @@ namespace Microsoft.Xna.Framework.Audio
         {
         }
 
-        /// <summary>
-        /// Pumps the engine; there is nothing to pump.
-        /// </summary>
-        public void Update()
-        {
-        }
-
         public AudioCategory GetCategory(string name)
         {
             lock (categoryVolumes)
