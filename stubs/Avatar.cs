@@ -127,9 +127,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// </summary>
         public const int BoneCount = 71;
 
-        static readonly ReadOnlyCollection<Matrix> bindPose = AvatarAnimation.RestPose();
-        static readonly ReadOnlyCollection<int> parentBones = MakeParentBones();
-
         public AvatarRenderer(AvatarDescription avatarDescription)
         {
             if (avatarDescription == null)
@@ -155,22 +152,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         public bool IsDisposed { get; private set; }
 
-        /// <summary>
-        /// Bone transforms of the skeleton at rest, relative to their parents.
-        /// </summary>
-        public ReadOnlyCollection<Matrix> BindPose
-        {
-            get { return bindPose; }
-        }
-
-        /// <summary>
-        /// Parent of each bone: -1 for the root, which is the parent of every other bone.
-        /// </summary>
-        public ReadOnlyCollection<int> ParentBones
-        {
-            get { return parentBones; }
-        }
-
         public void Draw(IList<Matrix> bones, AvatarExpression expression)
         {
             if (IsDisposed)
@@ -180,13 +161,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         public void Dispose()
         {
             IsDisposed = true;
-        }
-
-        static ReadOnlyCollection<int> MakeParentBones()
-        {
-            int[] parents = new int[BoneCount];
-            parents[0] = -1;
-            return new ReadOnlyCollection<int>(parents);
         }
     }
 
@@ -210,11 +184,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         public TimeSpan Length
         {
             get { return length; }
-        }
-
-        public TimeSpan CurrentPosition
-        {
-            get { return currentPosition; }
         }
 
         /// <summary>
