@@ -14,17 +14,8 @@ namespace Microsoft.Xna.Framework.Content
     /// </summary>
     public class ContentLoadException : Exception
     {
-        public ContentLoadException()
-        {
-        }
-
         public ContentLoadException(string message)
             : base(message)
-        {
-        }
-
-        public ContentLoadException(string message, Exception innerException)
-            : base(message, innerException)
         {
         }
     }
@@ -64,11 +55,6 @@ namespace Microsoft.Xna.Framework.Content
             }
             this.serviceProvider = serviceProvider;
             RootDirectory = rootDirectory;
-        }
-
-        public IServiceProvider ServiceProvider
-        {
-            get { return serviceProvider; }
         }
 
         public string RootDirectory
