@@ -19,8 +19,7 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         None,
         Error,
-        Warning,
-        Alert
+        Warning
     }
 
     /// <summary>
@@ -29,8 +28,7 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum GamerPrivilegeSetting
     {
         Blocked,
-        Everyone,
-        FriendsOnly
+        Everyone
     }
 
     /// <summary>
@@ -49,10 +47,6 @@ namespace Microsoft.Xna.Framework.GamerServices
     /// </summary>
     public class GuideAlreadyVisibleException : Exception
     {
-        public GuideAlreadyVisibleException()
-            : base("The Guide is already visible.")
-        {
-        }
     }
 
     #endregion
