@@ -13,17 +13,13 @@ namespace Microsoft.Xna.Framework.Graphics
     public enum SpriteBlendMode
     {
         None,
-        AlphaBlend,
-        Additive
+        AlphaBlend
     }
 
     public enum SpriteSortMode
     {
         Deferred,
-        Immediate,
-        Texture,
-        BackToFront,
-        FrontToBack
+        Immediate
     }
 
     public enum SaveStateMode
@@ -35,70 +31,42 @@ namespace Microsoft.Xna.Framework.Graphics
     [Flags]
     public enum SpriteEffects
     {
-        None = 0,
-        FlipHorizontally = 1,
-        FlipVertically = 256
+        None = 0
     }
 
     [Flags]
     public enum ClearOptions
     {
-        Target = 1,
-        DepthBuffer = 2,
-        Stencil = 4
+        Target = 1
     }
 
     public enum SurfaceFormat
     {
-        Unknown = -1,
         Color = 1
     }
 
     public enum DepthFormat
     {
-        Unknown = -1,
-        Depth24Stencil8 = 48,
-        Depth24 = 51,
-        Depth16 = 54
+        Depth24Stencil8 = 48
     }
 
     public enum MultiSampleType
     {
-        None = 0,
-        NonMaskable = 1,
-        TwoSamples = 2,
-        FourSamples = 4
+        None = 0
     }
 
     public enum Blend
     {
         Zero = 1,
         One = 2,
-        SourceColor = 4,
-        InverseSourceColor = 8,
         SourceAlpha = 16,
-        InverseSourceAlpha = 32,
-        DestinationAlpha = 64,
-        InverseDestinationAlpha = 128,
-        DestinationColor = 256,
-        InverseDestinationColor = 512
-    }
-
-    public enum CullMode
-    {
-        None = 1,
-        CullClockwiseFace = 2,
-        CullCounterClockwiseFace = 3
+        InverseSourceAlpha = 32
     }
 
     public enum PrimitiveType
     {
-        PointList = 1,
         LineList = 2,
-        LineStrip = 3,
-        TriangleList = 4,
-        TriangleStrip = 5,
-        TriangleFan = 6
+        TriangleList = 4
     }
 
     public enum VertexElementFormat
@@ -127,8 +95,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public int Y;
         public int Width;
         public int Height;
-        public float MinDepth;
-        public float MaxDepth;
 
         public float AspectRatio
         {
@@ -153,28 +119,18 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         public int BackBufferWidth { get; set; }
         public int BackBufferHeight { get; set; }
-        public SurfaceFormat BackBufferFormat { get; set; }
         public MultiSampleType MultiSampleType { get; set; }
         public int MultiSampleQuality { get; set; }
     }
 
     public class DisplayMode
     {
-        internal DisplayMode(int width, int height, SurfaceFormat format)
+        internal DisplayMode(SurfaceFormat format)
         {
-            Width = width;
-            Height = height;
             Format = format;
         }
 
-        public int Width { get; private set; }
-        public int Height { get; private set; }
         public SurfaceFormat Format { get; private set; }
-
-        public float AspectRatio
-        {
-            get { return (float)Width / (float)Height; }
-        }
     }
 
     /// <summary>
@@ -185,9 +141,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public bool AlphaBlendEnable { get; set; }
         public Blend SourceBlend { get; set; }
         public Blend DestinationBlend { get; set; }
-        public bool DepthBufferEnable { get; set; }
-        public bool DepthBufferWriteEnable { get; set; }
-        public CullMode CullMode { get; set; }
     }
 
     /// <summary>
@@ -195,30 +148,12 @@ namespace Microsoft.Xna.Framework.Graphics
     /// </summary>
     public abstract class GraphicsResource : IDisposable
     {
-        private GraphicsDevice graphicsDevice;
-        private bool isDisposed;
-
         protected GraphicsResource(GraphicsDevice graphicsDevice)
         {
-            this.graphicsDevice = graphicsDevice;
         }
-
-        public GraphicsDevice GraphicsDevice
-        {
-            get { return graphicsDevice; }
-        }
-
-        public bool IsDisposed
-        {
-            get { return isDisposed; }
-        }
-
-        public string Name { get; set; }
-        public object Tag { get; set; }
 
         public void Dispose()
         {
-            isDisposed = true;
         }
     }
 
@@ -231,7 +166,7 @@ namespace Microsoft.Xna.Framework.Graphics
         private const int BackBufferHeight = 720;
 
         private readonly PresentationParameters presentationParameters = new PresentationParameters();
-        private readonly DisplayMode displayMode = new DisplayMode(BackBufferWidth, BackBufferHeight, SurfaceFormat.Color);
+        private readonly DisplayMode displayMode = new DisplayMode(SurfaceFormat.Color);
         private readonly RenderState renderState = new RenderState();
         private readonly RenderTarget2D[] renderTargets = new RenderTarget2D[4];
         private Viewport viewport;
@@ -241,14 +176,9 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             presentationParameters.BackBufferWidth = BackBufferWidth;
             presentationParameters.BackBufferHeight = BackBufferHeight;
-            presentationParameters.BackBufferFormat = SurfaceFormat.Color;
             viewport.Width = BackBufferWidth;
             viewport.Height = BackBufferHeight;
-            viewport.MaxDepth = 1f;
             DepthStencilBuffer = new DepthStencilBuffer(this, BackBufferWidth, BackBufferHeight, DepthFormat.Depth24Stencil8, MultiSampleType.None, 0);
-            renderState.DepthBufferEnable = true;
-            renderState.DepthBufferWriteEnable = true;
-            renderState.CullMode = CullMode.CullCounterClockwiseFace;
             renderState.SourceBlend = Blend.One;
             renderState.DestinationBlend = Blend.Zero;
         }
@@ -295,22 +225,12 @@ namespace Microsoft.Xna.Framework.Graphics
             renderTargets[renderTargetIndex] = renderTarget;
         }
 
-        public RenderTarget2D GetRenderTarget(int renderTargetIndex)
-        {
-            return renderTargets[renderTargetIndex];
-        }
-
         public void DrawUserPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int primitiveCount) where T : struct
         {
         }
 
         public void DrawUserIndexedPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int numVertices,
                                                  short[] indexData, int indexOffset, int primitiveCount) where T : struct
-        {
-        }
-
-        public void DrawUserIndexedPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int numVertices,
-                                                 int[] indexData, int indexOffset, int primitiveCount) where T : struct
         {
         }
 
@@ -465,15 +385,6 @@ namespace Microsoft.Xna.Framework.Graphics
             return new Vector2(widest, lines.Length * LineSpacing);
         }
 
-        public Vector2 MeasureString(StringBuilder text)
-        {
-            if (text == null)
-            {
-                throw new ArgumentNullException("text");
-            }
-            return MeasureString(text.ToString());
-        }
-
         /// <summary>
         /// Width of one line; a carriage return takes no room.
         /// </summary>
@@ -511,10 +422,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
         }
 
-        public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode, Matrix transformMatrix)
-        {
-        }
-
         public void End()
         {
         }
@@ -529,10 +436,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
         }
 
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color)
-        {
-        }
-
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color)
         {
         }
@@ -541,39 +444,12 @@ namespace Microsoft.Xna.Framework.Graphics
                          Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
         }
-
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation,
-                         Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
-        {
-        }
-
-        public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color, float rotation,
-                         Vector2 origin, SpriteEffects effects, float layerDepth)
-        {
-        }
         #endregion
 
         #region DrawString
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color)
         {
             ScreenText.Record(spriteFont, text, position, color, Vector2.One);
-        }
-
-        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation,
-                               Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
-        {
-            ScreenText.Record(spriteFont, text, position - origin * scale, color, new Vector2(scale));
-        }
-
-        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation,
-                               Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
-        {
-            ScreenText.Record(spriteFont, text, position - origin * scale, color, scale);
-        }
-
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color)
-        {
-            DrawString(spriteFont, text.ToString(), position, color);
         }
         #endregion
     }
@@ -596,7 +472,6 @@ namespace Microsoft.Xna.Framework.Graphics
             public float X;
             public float Y;
             public float Width;
-            public float LineHeight;
             public Color Color;
         }
         #endregion
@@ -673,7 +548,6 @@ namespace Microsoft.Xna.Framework.Graphics
                     piece.X = topLeft.X;
                     piece.Y = topLeft.Y + i * lineHeight;
                     piece.Width = font.LineWidth(line) * scale.X;
-                    piece.LineHeight = lineHeight;
                     piece.Color = color;
                     pieces.RemoveAll(delegate(Piece old)
                     {
@@ -901,7 +775,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public bool TextureEnabled { get; set; }
         public bool VertexColorEnabled { get; set; }
         public bool LightingEnabled { get; set; }
-        public bool PreferPerPixelLighting { get; set; }
         public Vector3 DiffuseColor { get; set; }
         public Vector3 AmbientLightColor { get; set; }
         public float Alpha { get; set; }
@@ -962,7 +835,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public string Name { get; private set; }
         public ModelBone ParentBone { get; private set; }
         public BoundingSphere BoundingSphere { get; private set; }
-        public object Tag { get; set; }
 
         public ModelEffectCollection Effects
         {
@@ -1011,13 +883,6 @@ namespace Microsoft.Xna.Framework.Graphics
             get { return meshes; }
         }
 
-        public ModelBone Root
-        {
-            get { return bones[0]; }
-        }
-
-        public object Tag { get; set; }
-
         /// <summary>
         /// Each bone's transform times the absolute transforms of its parents.
         /// </summary>
@@ -1062,17 +927,9 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class VertexDeclaration : GraphicsResource
     {
-        private readonly VertexElement[] elements;
-
         public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements)
             : base(graphicsDevice)
         {
-            this.elements = (VertexElement[])elements.Clone();
-        }
-
-        public VertexElement[] GetVertexElements()
-        {
-            return (VertexElement[])elements.Clone();
         }
     }
 
@@ -1092,11 +949,6 @@ namespace Microsoft.Xna.Framework.Graphics
             new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position),
             new VertexElement(12, VertexElementFormat.Color, VertexElementUsage.Color)
         };
-
-        public static int SizeInBytes
-        {
-            get { return 16; }
-        }
     }
 
     public struct VertexPositionNormalTexture
@@ -1118,11 +970,6 @@ namespace Microsoft.Xna.Framework.Graphics
             new VertexElement(12, VertexElementFormat.Vector3, VertexElementUsage.Normal),
             new VertexElement(24, VertexElementFormat.Vector2, VertexElementUsage.TextureCoordinate)
         };
-
-        public static int SizeInBytes
-        {
-            get { return 32; }
-        }
     }
     #endregion
 }
