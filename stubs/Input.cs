@@ -54,7 +54,6 @@ namespace Microsoft.Xna.Framework.Input
     /// </summary>
     public enum Keys
     {
-        None = 0,
         Enter = 13,
         Escape = 27,
         Space = 32,
@@ -77,15 +76,6 @@ namespace Microsoft.Xna.Framework.Input
 
         public ButtonState A { get { return Get(Buttons.A); } }
         public ButtonState B { get { return Get(Buttons.B); } }
-        public ButtonState X { get { return Get(Buttons.X); } }
-        public ButtonState Y { get { return Get(Buttons.Y); } }
-        public ButtonState Back { get { return Get(Buttons.Back); } }
-        public ButtonState Start { get { return Get(Buttons.Start); } }
-        public ButtonState BigButton { get { return Get(Buttons.BigButton); } }
-        public ButtonState LeftShoulder { get { return Get(Buttons.LeftShoulder); } }
-        public ButtonState RightShoulder { get { return Get(Buttons.RightShoulder); } }
-        public ButtonState LeftStick { get { return Get(Buttons.LeftStick); } }
-        public ButtonState RightStick { get { return Get(Buttons.RightStick); } }
 
         private ButtonState Get(Buttons button)
         {
@@ -102,10 +92,7 @@ namespace Microsoft.Xna.Framework.Input
             this.buttons = buttons;
         }
 
-        public ButtonState Up { get { return Get(Buttons.DPadUp); } }
         public ButtonState Down { get { return Get(Buttons.DPadDown); } }
-        public ButtonState Left { get { return Get(Buttons.DPadLeft); } }
-        public ButtonState Right { get { return Get(Buttons.DPadRight); } }
 
         private ButtonState Get(Buttons button)
         {
@@ -126,21 +113,6 @@ namespace Microsoft.Xna.Framework.Input
 
         public Vector2 Left { get { return left; } }
         public Vector2 Right { get { return right; } }
-    }
-
-    public struct GamePadTriggers
-    {
-        private readonly float left;
-        private readonly float right;
-
-        public GamePadTriggers(float leftTrigger, float rightTrigger)
-        {
-            left = leftTrigger;
-            right = rightTrigger;
-        }
-
-        public float Left { get { return left; } }
-        public float Right { get { return right; } }
     }
     #endregion
 
@@ -225,11 +197,6 @@ namespace Microsoft.Xna.Framework.Input
         public GamePadThumbSticks ThumbSticks
         {
             get { return new GamePadThumbSticks(leftThumbStick, rightThumbStick); }
-        }
-
-        public GamePadTriggers Triggers
-        {
-            get { return new GamePadTriggers(leftTrigger, rightTrigger); }
         }
 
         public bool IsButtonDown(PadButtons button)
@@ -424,20 +391,10 @@ namespace Microsoft.Xna.Framework.Input
         {
             return true;
         }
-
-        public Keys[] GetPressedKeys()
-        {
-            return new Keys[0];
-        }
     }
 
     public static class Keyboard
     {
-        public static KeyboardState GetState()
-        {
-            return new KeyboardState();
-        }
-
         public static KeyboardState GetState(PlayerIndex playerIndex)
         {
             return new KeyboardState();
