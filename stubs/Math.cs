@@ -22,19 +22,9 @@ namespace Microsoft.Xna.Framework
     /// </summary>
     public static class MathHelper
     {
-        public const float Pi = (float)Math.PI;
-        public const float TwoPi = (float)(Math.PI * 2.0);
-        public const float PiOver2 = (float)(Math.PI / 2.0);
-        public const float PiOver4 = (float)(Math.PI / 4.0);
-
         public static float ToRadians(float degrees)
         {
             return (float)(degrees * Math.PI / 180.0);
-        }
-
-        public static float ToDegrees(float radians)
-        {
-            return (float)(radians * 180.0 / Math.PI);
         }
 
         public static float Clamp(float value, float min, float max)
@@ -42,21 +32,6 @@ namespace Microsoft.Xna.Framework
             value = (value > max) ? max : value;
             value = (value < min) ? min : value;
             return value;
-        }
-
-        public static float Lerp(float value1, float value2, float amount)
-        {
-            return value1 + (value2 - value1) * amount;
-        }
-
-        public static float Min(float value1, float value2)
-        {
-            return Math.Min(value1, value2);
-        }
-
-        public static float Max(float value1, float value2)
-        {
-            return Math.Max(value1, value2);
         }
     }
     #endregion
@@ -77,25 +52,12 @@ namespace Microsoft.Xna.Framework
             Y = y;
         }
 
-        public Vector2(float value)
-        {
-            X = value;
-            Y = value;
-        }
-
         public static Vector2 Zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 One { get { return new Vector2(1f, 1f); } }
-        public static Vector2 UnitX { get { return new Vector2(1f, 0f); } }
-        public static Vector2 UnitY { get { return new Vector2(0f, 1f); } }
 
         public float Length()
         {
             return (float)Math.Sqrt(X * X + Y * Y);
-        }
-
-        public float LengthSquared()
-        {
-            return X * X + Y * Y;
         }
 
         public void Normalize()
@@ -103,33 +65,6 @@ namespace Microsoft.Xna.Framework
             float inverse = 1f / Length();
             X *= inverse;
             Y *= inverse;
-        }
-
-        public static Vector2 Normalize(Vector2 value)
-        {
-            value.Normalize();
-            return value;
-        }
-
-        public static float Distance(Vector2 value1, Vector2 value2)
-        {
-            return (value1 - value2).Length();
-        }
-
-        public static float Dot(Vector2 value1, Vector2 value2)
-        {
-            return value1.X * value2.X + value1.Y * value2.Y;
-        }
-
-        public static Vector2 Lerp(Vector2 value1, Vector2 value2, float amount)
-        {
-            return new Vector2(MathHelper.Lerp(value1.X, value2.X, amount), MathHelper.Lerp(value1.Y, value2.Y, amount));
-        }
-
-        public static Vector2 Transform(Vector2 position, Matrix matrix)
-        {
-            return new Vector2(position.X * matrix.M11 + position.Y * matrix.M21 + matrix.M41,
-                               position.X * matrix.M12 + position.Y * matrix.M22 + matrix.M42);
         }
 
         public static Vector2 operator +(Vector2 value1, Vector2 value2)
@@ -140,31 +75,6 @@ namespace Microsoft.Xna.Framework
         public static Vector2 operator -(Vector2 value1, Vector2 value2)
         {
             return new Vector2(value1.X - value2.X, value1.Y - value2.Y);
-        }
-
-        public static Vector2 operator -(Vector2 value)
-        {
-            return new Vector2(-value.X, -value.Y);
-        }
-
-        public static Vector2 operator *(Vector2 value1, Vector2 value2)
-        {
-            return new Vector2(value1.X * value2.X, value1.Y * value2.Y);
-        }
-
-        public static Vector2 operator *(Vector2 value, float scaleFactor)
-        {
-            return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
-        }
-
-        public static Vector2 operator *(float scaleFactor, Vector2 value)
-        {
-            return new Vector2(value.X * scaleFactor, value.Y * scaleFactor);
-        }
-
-        public static Vector2 operator /(Vector2 value1, Vector2 value2)
-        {
-            return new Vector2(value1.X / value2.X, value1.Y / value2.Y);
         }
 
         public static Vector2 operator /(Vector2 value, float divider)
@@ -196,11 +106,6 @@ namespace Microsoft.Xna.Framework
         {
             return X.GetHashCode() ^ (Y.GetHashCode() * 397);
         }
-
-        public override string ToString()
-        {
-            return string.Format("{{X:{0} Y:{1}}}", X, Y);
-        }
     }
     #endregion
 
@@ -222,40 +127,14 @@ namespace Microsoft.Xna.Framework
             Z = z;
         }
 
-        public Vector3(float value)
-        {
-            X = value;
-            Y = value;
-            Z = value;
-        }
-
-        public Vector3(Vector2 value, float z)
-        {
-            X = value.X;
-            Y = value.Y;
-            Z = z;
-        }
-
         public static Vector3 Zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 One { get { return new Vector3(1f, 1f, 1f); } }
-        public static Vector3 UnitX { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 UnitY { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 UnitZ { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 Up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 Down { get { return new Vector3(0f, -1f, 0f); } }
-        public static Vector3 Right { get { return new Vector3(1f, 0f, 0f); } }
-        public static Vector3 Left { get { return new Vector3(-1f, 0f, 0f); } }
-        public static Vector3 Forward { get { return new Vector3(0f, 0f, -1f); } }
         public static Vector3 Backward { get { return new Vector3(0f, 0f, 1f); } }
 
         public float Length()
         {
             return (float)Math.Sqrt(X * X + Y * Y + Z * Z);
-        }
-
-        public float LengthSquared()
-        {
-            return X * X + Y * Y + Z * Z;
         }
 
         public void Normalize()
@@ -289,21 +168,6 @@ namespace Microsoft.Xna.Framework
                                vector1.X * vector2.Y - vector1.Y * vector2.X);
         }
 
-        public static Vector3 Lerp(Vector3 value1, Vector3 value2, float amount)
-        {
-            return value1 + (value2 - value1) * amount;
-        }
-
-        /// <summary>
-        /// Transforms a point by a matrix (row vector times matrix, w = 1).
-        /// </summary>
-        public static Vector3 Transform(Vector3 position, Matrix matrix)
-        {
-            return new Vector3(position.X * matrix.M11 + position.Y * matrix.M21 + position.Z * matrix.M31 + matrix.M41,
-                               position.X * matrix.M12 + position.Y * matrix.M22 + position.Z * matrix.M32 + matrix.M42,
-                               position.X * matrix.M13 + position.Y * matrix.M23 + position.Z * matrix.M33 + matrix.M43);
-        }
-
         public static Vector3 operator +(Vector3 value1, Vector3 value2)
         {
             return new Vector3(value1.X + value2.X, value1.Y + value2.Y, value1.Z + value2.Z);
@@ -314,34 +178,9 @@ namespace Microsoft.Xna.Framework
             return new Vector3(value1.X - value2.X, value1.Y - value2.Y, value1.Z - value2.Z);
         }
 
-        public static Vector3 operator -(Vector3 value)
-        {
-            return new Vector3(-value.X, -value.Y, -value.Z);
-        }
-
-        public static Vector3 operator *(Vector3 value1, Vector3 value2)
-        {
-            return new Vector3(value1.X * value2.X, value1.Y * value2.Y, value1.Z * value2.Z);
-        }
-
         public static Vector3 operator *(Vector3 value, float scaleFactor)
         {
             return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor);
-        }
-
-        public static Vector3 operator *(float scaleFactor, Vector3 value)
-        {
-            return new Vector3(value.X * scaleFactor, value.Y * scaleFactor, value.Z * scaleFactor);
-        }
-
-        public static Vector3 operator /(Vector3 value, float divider)
-        {
-            return new Vector3(value.X / divider, value.Y / divider, value.Z / divider);
-        }
-
-        public static Vector3 operator /(Vector3 value1, Vector3 value2)
-        {
-            return new Vector3(value1.X / value2.X, value1.Y / value2.Y, value1.Z / value2.Z);
         }
 
         public static bool operator ==(Vector3 value1, Vector3 value2)
@@ -367,11 +206,6 @@ namespace Microsoft.Xna.Framework
         public override int GetHashCode()
         {
             return X.GetHashCode() ^ (Y.GetHashCode() * 397) ^ (Z.GetHashCode() * 7919);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("{{X:{0} Y:{1} Z:{2}}}", X, Y, Z);
         }
     }
     #endregion
@@ -410,12 +244,6 @@ namespace Microsoft.Xna.Framework
             }
         }
 
-        public Vector3 Translation
-        {
-            get { return new Vector3(M41, M42, M43); }
-            set { M41 = value.X; M42 = value.Y; M43 = value.Z; }
-        }
-
         public static Matrix CreateScale(float scale)
         {
             return CreateScale(scale, scale, scale);
@@ -428,11 +256,6 @@ namespace Microsoft.Xna.Framework
             result.M22 = yScale;
             result.M33 = zScale;
             return result;
-        }
-
-        public static Matrix CreateScale(Vector3 scales)
-        {
-            return CreateScale(scales.X, scales.Y, scales.Z);
         }
 
         public static Matrix CreateTranslation(float xPosition, float yPosition, float zPosition)
@@ -626,29 +449,6 @@ namespace Microsoft.Xna.Framework
             this.a = a;
         }
 
-        public Color(float r, float g, float b)
-            : this(r, g, b, 1f)
-        {
-        }
-
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = ToByte(r);
-            this.g = ToByte(g);
-            this.b = ToByte(b);
-            this.a = ToByte(a);
-        }
-
-        public Color(Color rgb, byte a)
-            : this(rgb.r, rgb.g, rgb.b, a)
-        {
-        }
-
-        private static byte ToByte(float value)
-        {
-            return (byte)Math.Max(0, Math.Min(255, (int)Math.Round(value * 255f)));
-        }
-
         public byte R { get { return r; } set { r = value; } }
         public byte G { get { return g; } set { g = value; } }
         public byte B { get { return b; } set { b = value; } }
@@ -710,31 +510,10 @@ namespace Microsoft.Xna.Framework
         {
             return (r << 24) | (g << 16) | (b << 8) | a;
         }
-
-        public override string ToString()
-        {
-            return string.Format("{{R:{0} G:{1} B:{2} A:{3}}}", r, g, b, a);
-        }
     }
     #endregion
 
-    #region Point and Rectangle
-    /// <summary>
-    /// Integer 2D point.
-    /// </summary>
-    [Serializable]
-    public struct Point
-    {
-        public int X;
-        public int Y;
-
-        public Point(int x, int y)
-        {
-            X = x;
-            Y = y;
-        }
-    }
-
+    #region Rectangle
     /// <summary>
     /// Integer rectangle given by its top-left corner and size.
     /// </summary>
@@ -752,33 +531,6 @@ namespace Microsoft.Xna.Framework
             Y = y;
             Width = width;
             Height = height;
-        }
-
-        public static Rectangle Empty { get { return new Rectangle(); } }
-        public int Left { get { return X; } }
-        public int Right { get { return X + Width; } }
-        public int Top { get { return Y; } }
-        public int Bottom { get { return Y + Height; } }
-        public Point Center { get { return new Point(X + Width / 2, Y + Height / 2); } }
-
-        public bool Contains(int x, int y)
-        {
-            return x >= X && x < X + Width && y >= Y && y < Y + Height;
-        }
-
-        public bool Contains(Point value)
-        {
-            return Contains(value.X, value.Y);
-        }
-
-        public bool Contains(Rectangle value)
-        {
-            return value.X >= X && value.Right <= Right && value.Y >= Y && value.Bottom <= Bottom;
-        }
-
-        public bool Intersects(Rectangle value)
-        {
-            return value.X < Right && X < value.Right && value.Y < Bottom && Y < value.Bottom;
         }
 
         public static bool operator ==(Rectangle a, Rectangle b)
@@ -805,11 +557,6 @@ namespace Microsoft.Xna.Framework
         {
             return X ^ (Y << 8) ^ (Width << 16) ^ (Height << 24);
         }
-
-        public override string ToString()
-        {
-            return string.Format("{{X:{0} Y:{1} Width:{2} Height:{3}}}", X, Y, Width, Height);
-        }
     }
     #endregion
 
@@ -827,20 +574,6 @@ namespace Microsoft.Xna.Framework
         {
             Center = center;
             Radius = radius;
-        }
-
-        public bool Intersects(BoundingSphere sphere)
-        {
-            float radii = Radius + sphere.Radius;
-            return Vector3.Distance(Center, sphere.Center) <= radii;
-        }
-
-        public BoundingSphere Transform(Matrix matrix)
-        {
-            float scaleX = new Vector3(matrix.M11, matrix.M12, matrix.M13).Length();
-            float scaleY = new Vector3(matrix.M21, matrix.M22, matrix.M23).Length();
-            float scaleZ = new Vector3(matrix.M31, matrix.M32, matrix.M33).Length();
-            return new BoundingSphere(Vector3.Transform(Center, matrix), Radius * Math.Max(scaleX, Math.Max(scaleY, scaleZ)));
         }
     }
     #endregion
