@@ -96,7 +96,7 @@ namespace Microsoft.Xna.Framework.Audio
         /// </summary>
         public Cue GetCue(string name)
         {
-            return new Cue(name);
+            return new Cue();
         }
 
         /// <summary>
@@ -116,12 +116,9 @@ namespace Microsoft.Xna.Framework.Audio
     {
         bool prepared = true;
 
-        internal Cue(string name)
+        internal Cue()
         {
-            Name = name;
         }
-
-        public string Name { get; private set; }
 
         public bool IsPrepared
         {
@@ -164,10 +161,7 @@ namespace Microsoft.Xna.Framework.Audio
     {
         public SoundEffect(string assetName)
         {
-            Name = assetName;
         }
-
-        public string Name { get; private set; }
 
         /// <summary>
         /// Plays the sound (silently, at once over).

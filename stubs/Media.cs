@@ -9,8 +9,7 @@ namespace Microsoft.Xna.Framework.Media
     public enum MediaState
     {
         Stopped,
-        Playing,
-        Paused
+        Playing
     }
 
     /// <summary>
@@ -44,17 +43,11 @@ namespace Microsoft.Xna.Framework.Media
     public static class MediaPlayer
     {
         static readonly MediaQueue queue = new MediaQueue();
-        static MediaState state = MediaState.Stopped;
         static float volume = 1.0f;
 
         public static MediaQueue Queue
         {
             get { return queue; }
-        }
-
-        public static MediaState State
-        {
-            get { return state; }
         }
 
         /// <summary>
@@ -66,30 +59,22 @@ namespace Microsoft.Xna.Framework.Media
             set { volume = Math.Max(0.0f, Math.Min(1.0f, value)); }
         }
 
-        public static bool IsRepeating { get; set; }
-
         public static void Play(Song song)
         {
             queue.ActiveSong = song;
-            state = MediaState.Playing;
         }
 
         public static void Stop()
         {
             queue.ActiveSong = null;
-            state = MediaState.Stopped;
         }
 
         public static void Pause()
         {
-            if (state == MediaState.Playing)
-                state = MediaState.Paused;
         }
 
         public static void Resume()
         {
-            if (state == MediaState.Paused)
-                state = MediaState.Playing;
         }
     }
 
@@ -100,10 +85,7 @@ namespace Microsoft.Xna.Framework.Media
     {
         public Video(string assetName)
         {
-            Name = assetName;
         }
-
-        public string Name { get; private set; }
     }
 
     /// <summary>
@@ -120,8 +102,6 @@ namespace Microsoft.Xna.Framework.Media
         Texture2D frame;
 
         public MediaState State { get; private set; }
-
-        public bool IsLooped { get; set; }
 
         public void Play(Video video)
         {

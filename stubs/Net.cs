@@ -17,8 +17,7 @@ namespace Microsoft.Xna.Framework.Net
     {
         Local,
         SystemLink,
-        PlayerMatch,
-        Ranked
+        PlayerMatch
     }
 
     public enum NetworkSessionState
@@ -46,10 +45,7 @@ namespace Microsoft.Xna.Framework.Net
     [Flags]
     public enum SendDataOptions
     {
-        None = 0,
-        Reliable = 1,
-        InOrder = 2,
-        ReliableInOrder = 3
+        InOrder = 2
     }
 
     public class NetworkException : Exception
@@ -93,17 +89,6 @@ namespace Microsoft.Xna.Framework.Net
         {
         }
 
-        public int Length
-        {
-            get { return (int)BaseStream.Length; }
-        }
-
-        public int Position
-        {
-            get { return (int)BaseStream.Position; }
-            set { BaseStream.Position = value; }
-        }
-
         internal byte[] TakeData()
         {
             Flush();
@@ -122,17 +107,6 @@ namespace Microsoft.Xna.Framework.Net
         public PacketReader()
             : base(new MemoryStream())
         {
-        }
-
-        public int Length
-        {
-            get { return (int)BaseStream.Length; }
-        }
-
-        public int Position
-        {
-            get { return (int)BaseStream.Position; }
-            set { BaseStream.Position = value; }
         }
 
         internal void Fill(byte[] data)
@@ -190,14 +164,6 @@ namespace Microsoft.Xna.Framework.Net
         {
             get { return Origin.Session == Session; }
         }
-
-        /// <summary>
-        /// True for a gamer who plays at the machine hosting the session.
-        /// </summary>
-        public bool IsHost
-        {
-            get { return Origin.Session.IsHost; }
-        }
     }
 
     /// <summary>
@@ -210,10 +176,7 @@ namespace Microsoft.Xna.Framework.Net
         internal LocalNetworkGamer(SignedInGamer signedInGamer, NetworkSession session)
             : base(signedInGamer.Gamertag, session)
         {
-            SignedInGamer = signedInGamer;
         }
-
-        public SignedInGamer SignedInGamer { get; private set; }
 
         public bool IsDataAvailable
         {
@@ -242,21 +205,6 @@ namespace Microsoft.Xna.Framework.Net
                     foreach (LocalNetworkGamer gamer in machine.LocalGamers)
                         gamer.Deliver(bytes, machine.ViewOf(this));
                 }
-            }
-        }
-
-        /// <summary>
-        /// Sends the packet to one gamer of the session.
-        /// </summary>
-        public void SendData(PacketWriter data, SendDataOptions options, NetworkGamer recipient)
-        {
-            byte[] bytes = data.TakeData();
-            lock (NetworkSession.Sync)
-            {
-                Session.CheckNotDisposed();
-                LocalNetworkGamer target = recipient.Origin;
-                if (Session.Members.Contains(target.Session))
-                    target.Deliver(bytes, target.Session.ViewOf(this));
             }
         }
 
@@ -680,20 +628,6 @@ namespace Microsoft.Xna.Framework.Net
         #endregion
 
         #region Playing
-
-        /// <summary>
-        /// The host moves the session from the lobby into play.
-        /// </summary>
-        public void StartGame()
-        {
-            lock (Sync)
-            {
-                CheckNotDisposed();
-                if (!IsHost || state != NetworkSessionState.Lobby)
-                    throw new InvalidOperationException("Only the host can start the game, from the lobby.");
-                state = NetworkSessionState.Playing;
-            }
-        }
 
         /// <summary>
         /// The host moves the session from play back to the lobby.

@@ -39,7 +39,7 @@ namespace Microsoft.Xna.Framework.Storage
                 throw new ArgumentNullException("titleName");
             string path = Path.Combine(rootFolder, titleName);
             Directory.CreateDirectory(path);
-            return new StorageContainer(this, titleName, path);
+            return new StorageContainer(path);
         }
     }
 
@@ -48,27 +48,18 @@ namespace Microsoft.Xna.Framework.Storage
     /// </summary>
     public sealed class StorageContainer : IDisposable
     {
-        internal StorageContainer(StorageDevice device, string titleName, string path)
+        internal StorageContainer(string path)
         {
-            StorageDevice = device;
-            TitleName = titleName;
             Path = path;
         }
-
-        public StorageDevice StorageDevice { get; private set; }
-
-        public string TitleName { get; private set; }
 
         /// <summary>
         /// Full path of the container's folder.
         /// </summary>
         public string Path { get; private set; }
 
-        public bool IsDisposed { get; private set; }
-
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 }
