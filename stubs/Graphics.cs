@@ -253,25 +253,15 @@ namespace Microsoft.Xna.Framework.Graphics
         public DepthStencilBuffer(GraphicsDevice graphicsDevice, int width, int height, DepthFormat format,
                                   MultiSampleType multiSampleType, int multiSampleQuality)
         {
-            GraphicsDevice = graphicsDevice;
-            Width = width;
-            Height = height;
-            Format = format;
             MultiSampleType = multiSampleType;
             MultiSampleQuality = multiSampleQuality;
         }
 
-        public GraphicsDevice GraphicsDevice { get; private set; }
-        public int Width { get; private set; }
-        public int Height { get; private set; }
-        public DepthFormat Format { get; private set; }
         public MultiSampleType MultiSampleType { get; private set; }
         public int MultiSampleQuality { get; private set; }
-        public bool IsDisposed { get; private set; }
 
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
     #endregion
@@ -321,17 +311,11 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             Width = width;
             Height = height;
-            Format = format;
-            MultiSampleType = multiSampleType;
-            MultiSampleQuality = multiSampleQuality;
             texture = new Texture2D(graphicsDevice, width, height);
         }
 
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public SurfaceFormat Format { get; private set; }
-        public MultiSampleType MultiSampleType { get; private set; }
-        public int MultiSampleQuality { get; private set; }
 
         public Texture2D GetTexture()
         {
@@ -764,8 +748,6 @@ namespace Microsoft.Xna.Framework.Graphics
             World = Matrix.Identity;
             View = Matrix.Identity;
             Projection = Matrix.Identity;
-            DiffuseColor = Vector3.One;
-            Alpha = 1f;
         }
 
         public Matrix World { get; set; }
@@ -774,15 +756,9 @@ namespace Microsoft.Xna.Framework.Graphics
         public Texture2D Texture { get; set; }
         public bool TextureEnabled { get; set; }
         public bool VertexColorEnabled { get; set; }
-        public bool LightingEnabled { get; set; }
-        public Vector3 DiffuseColor { get; set; }
-        public Vector3 AmbientLightColor { get; set; }
-        public float Alpha { get; set; }
 
         public void EnableDefaultLighting()
         {
-            LightingEnabled = true;
-            AmbientLightColor = new Vector3(0.05333332f, 0.09882354f, 0.1819608f);
         }
     }
     #endregion
