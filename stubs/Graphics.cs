@@ -168,7 +168,6 @@ namespace Microsoft.Xna.Framework.Graphics
         private readonly PresentationParameters presentationParameters = new PresentationParameters();
         private readonly DisplayMode displayMode = new DisplayMode(SurfaceFormat.Color);
         private readonly RenderState renderState = new RenderState();
-        private readonly RenderTarget2D[] renderTargets = new RenderTarget2D[4];
         private Viewport viewport;
         private bool isDisposed;
 
@@ -222,7 +221,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
         {
-            renderTargets[renderTargetIndex] = renderTarget;
         }
 
         public void DrawUserPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int primitiveCount) where T : struct
