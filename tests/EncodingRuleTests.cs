@@ -125,7 +125,7 @@ namespace AvatarQuiz.Tests
             writer.Flush();
             PacketReader reader = new PacketReader();
             ((MemoryStream)writer.BaseStream).WriteTo(reader.BaseStream);
-            reader.Position = 0;
+            reader.BaseStream.Position = 0;
 
             Settings settingsRead = new Settings();
             Highscore scoreRead = new Highscore();
@@ -134,7 +134,7 @@ namespace AvatarQuiz.Tests
 
             Assert.Equal(settings.Encode(), settingsRead.Encode());
             Assert.Equal(score.Encode(), scoreRead.Encode());
-            Assert.Equal(reader.Length, reader.Position);
+            Assert.Equal(reader.BaseStream.Length, reader.BaseStream.Position);
         }
 
         [Fact]
@@ -191,10 +191,10 @@ namespace AvatarQuiz.Tests
         {
             GamePad.SetState(PlayerIndex.Two, new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button));
             input.Update();
-            config.Update(input, PlayerIndex.Two, new GameTime());
+            config.Update(input, PlayerIndex.Two, new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero));
             GamePad.SetState(PlayerIndex.Two, new GamePadState());
             input.Update();
-            config.Update(input, PlayerIndex.Two, new GameTime());
+            config.Update(input, PlayerIndex.Two, new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero));
         }
 
         [Fact]
