@@ -675,6 +675,11 @@ namespace Microsoft.Xna.Framework.Graphics
                     piece.Width = font.LineWidth(line) * scale.X;
                     piece.LineHeight = lineHeight;
                     piece.Color = color;
+                    // Text wholly outside the 1280x720 back buffer is not seen.
+                    if (piece.Y >= 720 || piece.Y + lineHeight <= 0 || piece.X >= 1280 || piece.X + piece.Width <= 0)
+                    {
+                        continue;
+                    }
                     pieces.RemoveAll(delegate(Piece old)
                     {
                         return old.Text == piece.Text &&

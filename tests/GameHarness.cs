@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -85,6 +86,61 @@ namespace AvatarQuiz.Tests
             GamePad.Press(PlayerIndex.One, Buttons.Start);
             WaitFor(Resources.MainMenu);
             Frames(30);
+        }
+
+        /// <summary>
+        /// The game's screen manager.
+        /// </summary>
+        public ScreenManager Manager
+        {
+            get { return Game.Components.OfType<ScreenManager>().First(); }
+        }
+
+        /// <summary>
+        /// From the main menu to a started quiz for Player1 on pad one: Play, the game length entry
+        /// (0 is 5 questions), Yes to the trial box when in trial mode, sign in, ready, Start.
+        /// </summary>
+        public void StartQuiz(int lengthEntry)
+        {
+            Press(PlayerIndex.One, Buttons.A);
+            for (int i = 0; i < lengthEntry; i++)
+                Press(PlayerIndex.One, Buttons.DPadDown);
+            Press(PlayerIndex.One, Buttons.A);
+            if (Guide.IsTrialMode)
+                Press(PlayerIndex.One, Buttons.A);
+            Press(PlayerIndex.One, Buttons.A);
+            Press(PlayerIndex.One, Buttons.A);
+            Press(PlayerIndex.One, Buttons.Start);
+        }
+
+        /// <summary>
+        /// Waits for the "Next Question" prompt, presses A and runs until the question's answers
+        /// show; gives them in button order A, B, X, Y (X and Y are the upper row, A and B the lower).
+        /// </summary>
+        public string[] NextQuestion()
+        {
+            WaitFor("for Next Question");
+            GamePad.Press(PlayerIndex.One, Buttons.A);
+            for (int i = 0; i < 600 && Frames(1); i++)
+            {
+                string[] rows = Screen.Split('\n');
+                if (rows.Length < 3 || (rows[rows.Length - 2] + rows[rows.Length - 1]).Contains("["))
+                    continue;
+                string[] upper = rows[rows.Length - 2].Split(new string[] { "   " }, StringSplitOptions.None);
+                string[] lower = rows[rows.Length - 1].Split(new string[] { "   " }, StringSplitOptions.None);
+                if (upper.Length == 2 && lower.Length == 2)
+                    return new string[] { lower[0], lower[1], upper[0], upper[1] };
+            }
+            throw new Xunit.Sdk.XunitException("no answers showed; last frame:\n" + Screen);
+        }
+
+        /// <summary>
+        /// The question whose text the screen shows.
+        /// </summary>
+        public Question ShownQuestion()
+        {
+            string shown = Screen.Replace('\n', ' ');
+            return Manager.Questions.TheQuestions.Concat(Manager.UsedQuestions.TheQuestions).Single(q => shown.Contains(q.TheQuestion));
         }
 
         public void Dispose()
