@@ -119,7 +119,7 @@ namespace AvatarQuiz.Tests
         /// </summary>
         public string[] NextQuestion()
         {
-            WaitFor("for Next Question");
+            WaitFor("for Next Question", 2400);
             GamePad.Press(PlayerIndex.One, Buttons.A);
             for (int i = 0; i < 600 && Frames(1); i++)
             {

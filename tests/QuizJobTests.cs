@@ -37,7 +37,12 @@ namespace AvatarQuiz.Tests
                     GamePad.Press(PlayerIndex.One, button);
                     // The AI contestants lock in within 7 s, so the question ends before its 12 s
                     // clock runs out and the right answer is shown 3 s later.
-                    game.WaitFor(correct + " [Yellow]", 660);
+                    int frames = 0;
+                    while (!game.Screen.Split('\n').Contains(correct + " [Yellow]") || game.Screen.Contains(question.TheQuestion))
+                    {
+                        Assert.True(++frames < 660, "The question ran on:\n" + game.Screen);
+                        game.Frames(1);
+                    }
                 }
 
                 game.WaitFor("Player1 - ", 3000);
