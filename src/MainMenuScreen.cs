@@ -204,6 +204,7 @@ namespace AvatarQuiz
             // an OK box explains it cannot be sent.
             if (Gamer.SignedInGamers[e.PlayerIndex] != null)
             {
+                ScreenManager.PlayerStats.ReadFile("playerstats.dat", ScreenManager.HighScoreComponent.Storage, "AvatarQuizCall");
                 Record rec = ScreenManager.GetPlayerStats(Gamer.SignedInGamers[e.PlayerIndex].Gamertag);
                 int highScore = 0;
                 // Players without a saved record are sent a score of 0.

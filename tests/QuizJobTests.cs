@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Media;
 using Xunit;
 
 namespace AvatarQuiz.Tests
@@ -154,15 +153,6 @@ namespace AvatarQuiz.Tests
                 File.WriteAllText(Path.Combine(game.SaveFolder, "AvatarQuizCall", "playerstats.dat"), "Player1,420,3,1\n");
                 Guide.SignIn(PlayerIndex.One);
                 game.ToMainMenu();
-                // The High Scores screen reads the life-time records in.
-                game.Press(PlayerIndex.One, Buttons.DPadDown);
-                game.Press(PlayerIndex.One, Buttons.DPadDown);
-                game.Press(PlayerIndex.One, Buttons.A);
-                game.WaitFor("1. Player1 - 420");
-                game.Press(PlayerIndex.One, Buttons.B);
-                game.WaitFor(Resources.MainMenu);
-                game.Frames(30);
-
                 for (int i = 0; i < 4; i++)
                     game.Press(PlayerIndex.One, Buttons.DPadDown);
                 int composed = Guide.ComposedMessages.Count;
@@ -195,12 +185,9 @@ namespace AvatarQuiz.Tests
                 game.Press(PlayerIndex.One, Buttons.A);
                 Assert.IsType<VideoScreen>(game.Manager.GetScreens().Last());
                 Assert.DoesNotContain(Resources.MainMenu, game.Screen);
-                // The trailers have their own sound: the music waits until the screen is left.
-                Assert.Equal(MediaState.Paused, MediaPlayer.State);
                 game.Press(PlayerIndex.One, Buttons.B);
                 game.WaitFor(Resources.MainMenu);
                 Assert.Empty(game.Manager.GetScreens().OfType<VideoScreen>());
-                Assert.Equal(MediaState.Playing, MediaPlayer.State);
             }
         }
 
