@@ -14,7 +14,7 @@ namespace AvatarQuiz
     {
         #region Fields
 
-        ContentManager content;
+        protected ContentManager content;
         Texture2D advertTexture;
 
         #endregion
@@ -51,6 +51,14 @@ namespace AvatarQuiz
             content.Unload();
         }
 
+        /// <summary>
+        /// The picture drawn full screen, or null for none.
+        /// </summary>
+        protected virtual Texture2D Picture
+        {
+            get { return advertTexture; }
+        }
+
         #endregion
 
         #region Handle Input
@@ -83,7 +91,11 @@ namespace AvatarQuiz
 
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
 
-            spriteBatch.Draw(advertTexture, fullscreen, Color.White);
+            Texture2D picture = Picture;
+            if (picture != null)
+            {
+                spriteBatch.Draw(picture, fullscreen, Color.White);
+            }
 
             // The B prompt sits in the bottom-right corner of the original safe area.
             Rectangle originalTitleArea = ScreenManager.OrigTileSafeArea;

@@ -1,21 +1,19 @@
-using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 namespace AvatarQuiz
 {
     /// <summary>
     /// More from BBQ: plays the trailers one after another, full screen, starting again from the
-    /// first after the last. The music is paused meanwhile. B leaves the screen.
+    /// first after the last. The music is paused meanwhile. B leaves the screen, as on the
+    /// advert screen.
     /// </summary>
-    class VideoScreen : GameScreen
+    class VideoScreen : AdScreen
     {
         #region Fields
 
-        ContentManager content;
         Video[] videoFiles = new Video[4];
         VideoPlayer videoPlayer;
 
@@ -34,9 +32,6 @@ namespace AvatarQuiz
         public VideoScreen()
         {
             videoPlayer = new VideoPlayer();
-
-            TransitionOnTime = TimeSpan.FromSeconds(1.5);
-            TransitionOffTime = TimeSpan.FromSeconds(0.5);
         }
 
         /// <summary>
@@ -68,7 +63,7 @@ namespace AvatarQuiz
             videoPlayer.Dispose();
             MediaPlayer.Resume();
 
-            content.Unload();
+            base.UnloadContent();
         }
 
         #endregion
@@ -92,53 +87,19 @@ namespace AvatarQuiz
 
         #endregion
 
-        #region Handle Input
-
-        /// <summary>
-        /// B leaves the screen.
-        /// </summary>
-        public override void HandleInput(InputState input, GameTime gameTime)
-        {
-            if (input == null)
-                throw new ArgumentNullException("input");
-
-            PlayerIndex player;
-
-            if (input.IsNewButtonPress(Buttons.B, ControllingPlayer, out player))
-            {
-                ExitScreen();
-            }
-        }
-
-        #endregion
-
         #region Draw
 
-        public override void Draw(GameTime gameTime)
+        /// <summary>
+        /// The playing trailer's frame; nothing between two trailers.
+        /// </summary>
+        protected override Texture2D Picture
         {
-            SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            Rectangle fullscreen = new Rectangle(0, 0, viewport.Width, viewport.Height);
-
-            ScreenManager.GraphicsDevice.Clear(Color.Black);
-
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
-
-            if (videoPlayer.State == MediaState.Playing)
+            get
             {
-                spriteBatch.Draw(videoPlayer.GetTexture(), fullscreen, Color.White);
+                if (videoPlayer.State == MediaState.Playing)
+                    return videoPlayer.GetTexture();
+                return null;
             }
-
-            // The B prompt sits in the bottom-right corner of the original safe area.
-            Rectangle originalTitleArea = ScreenManager.OrigTileSafeArea;
-            Vector2 buttonVector = new Vector2(originalTitleArea.X + originalTitleArea.Width - (ScreenManager.SmallB.Width + ScreenManager.Font.MeasureString(Resources.Back).X + 25), originalTitleArea.Y + originalTitleArea.Height - ScreenManager.SmallB.Height - 25);
-            ButtonHelper.Draw(ScreenManager.SmallB, Resources.Back, spriteBatch, ButtonHelper.TextAlignment.Middle, ButtonHelper.TextPosition.Right, buttonVector, ScreenManager.Font, Color.White);
-
-            spriteBatch.End();
-
-            // If the screen is transitioning on or off, fade it out to black.
-            if (TransitionPosition > 0)
-                ScreenManager.FadeBackBufferToBlack(255 - TransitionAlpha);
         }
 
         #endregion
