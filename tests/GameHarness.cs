@@ -102,15 +102,23 @@ namespace AvatarQuiz.Tests
         /// </summary>
         public void StartQuiz(int lengthEntry)
         {
-            Press(PlayerIndex.One, Buttons.A);
-            for (int i = 0; i < lengthEntry; i++)
-                Press(PlayerIndex.One, Buttons.DPadDown);
-            Press(PlayerIndex.One, Buttons.A);
+            Choose(0);
+            Choose(lengthEntry);
             if (Guide.IsTrialMode)
                 Press(PlayerIndex.One, Buttons.A);
             Press(PlayerIndex.One, Buttons.A);
             Press(PlayerIndex.One, Buttons.A);
             Press(PlayerIndex.One, Buttons.Start);
+        }
+
+        /// <summary>
+        /// On pad One, moves down a menu from its first entry by the given count and selects.
+        /// </summary>
+        public void Choose(int entry)
+        {
+            for (int i = 0; i < entry; i++)
+                Press(PlayerIndex.One, Buttons.DPadDown);
+            Press(PlayerIndex.One, Buttons.A);
         }
 
         /// <summary>

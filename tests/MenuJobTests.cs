@@ -342,8 +342,7 @@ namespace AvatarQuiz.Tests
             game.Press(One, Buttons.A);
             game.Press(One, Buttons.Start);
             game.WaitFor(Resources.Continue);
-            ScreenManager manager = game.Game.Components.OfType<ScreenManager>().Single();
-            LocalMultiplayer quiz = manager.GetScreens().OfType<LocalMultiplayer>().Single();
+            LocalMultiplayer quiz = game.Manager.GetScreens().OfType<LocalMultiplayer>().Single();
             return (int)typeof(LocalMultiplayer).GetField("numQuestions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(quiz);
         }
 

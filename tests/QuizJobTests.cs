@@ -71,9 +71,7 @@ namespace AvatarQuiz.Tests
                 Directory.CreateDirectory(Path.Combine(game.SaveFolder, "AvatarQuizCall-A2010"));
                 File.WriteAllText(Path.Combine(game.SaveFolder, "AvatarQuizCall-A2010", "remote scores.dat"), "0;Carol;900;9,1;Normal\n\n");
                 game.ToMainMenu();
-                game.Press(PlayerIndex.One, Buttons.DPadDown);
-                game.Press(PlayerIndex.One, Buttons.DPadDown);
-                game.Press(PlayerIndex.One, Buttons.A);
+                game.Choose(2);
                 game.WaitFor("1. Alice - 420 (75% Correct)");
                 Assert.Contains("2. Bob - 300 (50% Correct)", game.Screen);
                 Assert.Contains(Resources.LifeTimeScores + " (Local)", game.Screen);
@@ -96,9 +94,7 @@ namespace AvatarQuiz.Tests
                 const string first = "Art & Graphic Design :";
                 const string last = "invaluable help with Avatar animations.";
                 game.ToMainMenu();
-                for (int i = 0; i < 3; i++)
-                    game.Press(PlayerIndex.One, Buttons.DPadDown);
-                game.Press(PlayerIndex.One, Buttons.A);
+                game.Choose(3);
                 game.WaitFor(first);
                 Assert.DoesNotContain(last, game.Screen);
 
@@ -125,9 +121,7 @@ namespace AvatarQuiz.Tests
             using (GameHarness game = new GameHarness())
             {
                 game.ToMainMenu();
-                for (int i = 0; i < 5; i++)
-                    game.Press(PlayerIndex.One, Buttons.DPadDown);
-                game.Press(PlayerIndex.One, Buttons.A);
+                game.Choose(5);
                 game.WaitFor(Resources.Next);
                 HelpScreen help = game.Manager.GetScreens().OfType<HelpScreen>().Single();
                 object firstPage = Field(help, "topTex");
@@ -153,10 +147,8 @@ namespace AvatarQuiz.Tests
                 File.WriteAllText(Path.Combine(game.SaveFolder, "AvatarQuizCall", "playerstats.dat"), "Player1,420,3,1\n");
                 Guide.SignIn(PlayerIndex.One);
                 game.ToMainMenu();
-                for (int i = 0; i < 4; i++)
-                    game.Press(PlayerIndex.One, Buttons.DPadDown);
                 int composed = Guide.ComposedMessages.Count;
-                game.Press(PlayerIndex.One, Buttons.A);
+                game.Choose(4);
                 Assert.Equal(composed + 1, Guide.ComposedMessages.Count);
                 Assert.Equal(string.Format(Resources.TellAFriendMessage, Resources.GameName, 420), Guide.ComposedMessages.Last());
 
@@ -172,9 +164,7 @@ namespace AvatarQuiz.Tests
             using (GameHarness game = new GameHarness())
             {
                 game.ToMainMenu();
-                for (int i = 0; i < 6; i++)
-                    game.Press(PlayerIndex.One, Buttons.DPadDown);
-                game.Press(PlayerIndex.One, Buttons.A);
+                game.Choose(6);
                 Assert.IsType<AdScreen>(game.Manager.GetScreens().Last());
                 Assert.DoesNotContain(Resources.MainMenu, game.Screen);
                 game.Press(PlayerIndex.One, Buttons.B);

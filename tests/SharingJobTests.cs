@@ -25,7 +25,7 @@ namespace AvatarQuiz.Tests
                 Guide.SignIn(PlayerIndex.One);
                 game.ToMainMenu();
                 HighScoreComponent host = game.Game.Components.OfType<HighScoreComponent>().Single();
-                ScreenManager screens = game.Game.Components.OfType<ScreenManager>().Single();
+                ScreenManager screens = game.Manager;
                 // A trial may not host: the privilege error leaves the component without a session.
                 Assert.Null(host.NetworkSession);
 
@@ -62,7 +62,7 @@ namespace AvatarQuiz.Tests
                     restarted.Frames(3);
                     reloaded.AddScore(reloaded.HighscoreLists.BuildHighScore("Host", 100, "1,9", "Normal"));
                     restarted.Frames(1);
-                    Assert.Equal(merged, restarted.Game.Components.OfType<ScreenManager>().Single().HighScoresGlobal);
+                    Assert.Equal(merged, restarted.Manager.HighScoresGlobal);
                 }
             }
         }
@@ -74,7 +74,7 @@ namespace AvatarQuiz.Tests
             using (GameHarness game = new GameHarness(true))
             {
                 game.ToMainMenu();
-                ScreenManager screens = game.Game.Components.OfType<ScreenManager>().Single();
+                ScreenManager screens = game.Manager;
                 Guide.SimulateTrialMode = false;
                 SignedInGamer gamer = Guide.SignIn(PlayerIndex.One);
                 NetworkSession hosted = NetworkSession.EndCreate(
