@@ -168,10 +168,7 @@ namespace AvatarQuiz
                             //If the newest one is the highest, save it.  Otherwise, the one in the list is highest
                             if (this.ReceivedScores[i].Score > this.AggregatedScores[j].Score)
                             {
-                                // Only the score is copied, so the stored entry keeps its own
-                                // date, message and type. It may be the same object that
-                                // LocalScores holds.
-                                this.AggregatedScores[j].Score = this.ReceivedScores[i].Score;
+                                this.AggregatedScores[j] = this.ReceivedScores[i];
                             }
                         }
 

@@ -468,10 +468,10 @@ namespace AvatarQuiz
             foreach (string gamer in gamersReady)
             {
                 Record currentPlayerStatRecord = ScreenManager.GetPlayerStats(gamer);
-                if (currentPlayerStatRecord != null)
+                if (currentPlayerStatRecord != null && currentPlayerStatRecord.Correct + currentPlayerStatRecord.Incorrect > 0)
                 {
-                    // Ready players with no stats record add nothing to the total but still count
-                    // in the divisor below, which pulls the average down.
+                    // Ready players with no stats record, or a record with no answers, add nothing
+                    // to the total but still count in the divisor below, which pulls the average down.
                     playerPercentage += ((((float)currentPlayerStatRecord.Correct) / 
                                         ((float)(currentPlayerStatRecord.Correct + currentPlayerStatRecord.Incorrect)))*100);
                 }
@@ -480,8 +480,7 @@ namespace AvatarQuiz
             playerPercentage /= gamersReady.Count;
 
 
-            // Keeps the AI target between 60 and 100 percent, e.g. an average of 45 becomes 60. A
-            // NaN from a player with no answers is not handled by this clamp.
+            // Keeps the AI target between 60 and 100 percent, e.g. an average of 45 becomes 60.
             playerPercentage = MathHelper.Clamp(playerPercentage, MINAI, 100);
 
 

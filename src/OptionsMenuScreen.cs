@@ -29,7 +29,7 @@ namespace AvatarQuiz
         /// </summary>
         float musicVolume = 20.0f;
         float sfxVolume = 50.0f;
-        string buttonConfig = "A,B,X,Y";
+        string buttonConfig = "X,Y,A,B";
         /// <summary>
         /// This screen never changes this value, but it is written to the button configuration on
         /// every exit.

@@ -1,11 +1,13 @@
 // Stand-in for the XNA Framework 3.1 gamer services (Microsoft.Xna.Framework.GamerServices): the Guide,
 // signed-in gamers and their privileges, message boxes and the storage device selector. Everything happens
-// at once in this process: profiles are local ("Player1".."Player4"), nothing is on Xbox LIVE, the game is
-// unpaid (trial mode) and nothing can be bought.
+// at once in this process: profiles are local ("Player1".."Player4"), sign-in goes to the pad whose press
+// opened it (else the lowest free pad), nothing is on Xbox LIVE, the game is unpaid (trial mode) and nothing
+// can be bought.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 
 namespace Microsoft.Xna.Framework.GamerServices
@@ -368,10 +370,17 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
-        /// Signs in a local profile at the lowest pad where nobody is signed in.
+        /// Signs in a local profile at the pad pressed in this frame when nobody is signed in
+        /// there, else at the lowest pad where nobody is signed in.
         /// </summary>
         public static void ShowSignIn(int paneCount, bool onlineOnly)
         {
+            PlayerIndex? pressed = GamePad.PressedPad;
+            if (pressed.HasValue && Gamer.SignedInGamers[pressed.Value] == null)
+            {
+                SignIn(pressed.Value);
+                return;
+            }
             for (PlayerIndex index = PlayerIndex.One; index <= PlayerIndex.Four; index++)
             {
                 if (Gamer.SignedInGamers[index] == null)

@@ -258,6 +258,20 @@ namespace Microsoft.Xna.Framework.Input
         }
 
         /// <summary>
+        /// The pad whose queued press is down in this frame, if any.
+        /// </summary>
+        internal static PlayerIndex? PressedPad
+        {
+            get
+            {
+                lock (sync)
+                {
+                    return current.HasValue ? current.Value.Index : (PlayerIndex?)null;
+                }
+            }
+        }
+
+        /// <summary>
         /// Holds a pad in the given state until it is set again.
         /// </summary>
         public static void SetState(PlayerIndex index, GamePadState state)

@@ -74,8 +74,8 @@ namespace AvatarQuiz.Tests
 
             lists.AggregateScores();
 
-            Assert.Equal(new[] { "Eve 800", "Ann 700", "Bob 500" }, lists.AggregatedScores.Select(h => h.Gamer + " " + h.Score));
-            Assert.Equal(new[] { "Bob", "Ann" }, lists.LocalScores.Select(h => h.Gamer));
+            Assert.Equal(new[] { "Eve 800 8,0", "Ann 700 7,0", "Bob 500 5,0" }, lists.AggregatedScores.Select(h => h.Gamer + " " + h.Score + " " + h.Message));
+            Assert.Equal(new[] { "Bob 500", "Ann 300" }, lists.LocalScores.Select(h => h.Gamer + " " + h.Score));
         }
 
         [Theory]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -91,7 +92,7 @@ namespace AvatarQuiz.Tests
 
                 Repeat(game, One, Buttons.DPadDown, 3);
                 game.Press(One, Buttons.A);
-                Assert.Contains(string.Format(Resources.TrialMessage, 5), game.Screen);
+                AssertInOrder(game.Screen, string.Format(Resources.TrialMessage, 5), Resources.Yes + "   " + Resources.No);
                 game.Press(One, Buttons.A);
                 Assert.Equal(5, StartQuiz(game));
             }
@@ -133,6 +134,8 @@ namespace AvatarQuiz.Tests
                 // then only through the Yes/No box.
                 game.Press(Two, Buttons.A);
                 Assert.Contains("Player2 " + Resources.NotReady, game.Screen);
+                game.Press(PlayerIndex.Four, Buttons.A);
+                Assert.Contains("Player4 " + Resources.NotReady, game.Screen);
                 game.Press(Two, Buttons.Start);
                 Assert.DoesNotContain(Resources.NotAllPlayersReady, game.Screen);
                 game.Press(One, Buttons.Start);
@@ -141,13 +144,14 @@ namespace AvatarQuiz.Tests
                 Assert.DoesNotContain(Resources.NotAllPlayersReady, game.Screen);
 
                 game.Press(Two, Buttons.A);
+                game.Press(PlayerIndex.Four, Buttons.A);
                 game.Press(Two, Buttons.Start);
                 game.WaitFor(Resources.Continue);
             }
         }
 
         [Fact]
-        public void PauseOffersResumeOptionsAndQuitBackToTheMainMenu()
+        public void PauseOffersResumeOptionsAndQuitBackToTheMainMenuAndTheNextGamesAIStillScore()
         {
             using (GameHarness game = new GameHarness(false))
             {
@@ -165,15 +169,29 @@ namespace AvatarQuiz.Tests
                 game.Press(One, Buttons.Back);
                 game.Press(One, Buttons.DPadDown);
                 game.Press(One, Buttons.A);
-                Assert.Contains(string.Format(Resources.ButtonConfig, "A,B,X,Y"), game.Screen);
+                Assert.Contains(string.Format(Resources.ButtonConfig, "X,Y,A,B"), game.Screen);
                 Assert.DoesNotContain(Resources.AIActive, game.Screen);
                 game.Press(One, Buttons.B);
+                Assert.Contains(";X,Y,A,B;", File.ReadAllText(Path.Combine(game.SaveFolder, game.Manager.HighScoreComponent.TitleName, "settings.dat")));
 
                 game.Press(One, Buttons.DPadDown);
                 game.Press(One, Buttons.A);
                 Assert.Contains(Resources.ConfirmQuitGame, game.Screen);
                 game.Press(One, Buttons.A);
                 game.WaitFor(Resources.MainMenu);
+
+                // The quit game's record has no answers; the next game's AI contestants still score.
+                Assert.Equal("Player1,0,0,0", File.ReadAllText(Path.Combine(game.SaveFolder, "AvatarQuizCall", "playerstats.dat")).Trim());
+                game.StartQuiz(0);
+                game.WaitFor(Resources.Continue);
+                game.Press(One, Buttons.A);
+                for (int i = 0; i < 5; i++)
+                {
+                    game.NextQuestion();
+                    GamePad.Press(One, Buttons.A);
+                }
+                game.WaitFor("Player1 - ", 3000);
+                Assert.Contains(game.Screen.Split('\n'), row => Regex.IsMatch(row, @"^(?!Player1)[^\[]+ - [1-9]\d*$"));
             }
         }
 
@@ -186,7 +204,7 @@ namespace AvatarQuiz.Tests
                 game.Press(One, Buttons.DPadDown);
                 game.Press(One, Buttons.A);
                 AssertInOrder(game.Screen, string.Format(Resources.MusicVolume, 20) + " [Yellow]", string.Format(Resources.SFXVolume, 50),
-                    string.Format(Resources.ButtonConfig, "A,B,X,Y"), Resources.AIActive, Resources.Back);
+                    string.Format(Resources.ButtonConfig, "X,Y,A,B"), Resources.AIActive, Resources.Back);
 
                 Repeat(game, One, Buttons.DPadLeft, 5);
                 Assert.Contains(string.Format(Resources.MusicVolume, 0) + " [Yellow]", game.Screen);
@@ -199,7 +217,7 @@ namespace AvatarQuiz.Tests
                 game.Press(One, Buttons.DPadDown);
                 game.Press(One, Buttons.A);
                 string[] chosen = { string.Format(Resources.MusicVolume, 5), string.Format(Resources.SFXVolume, 100),
-                    string.Format(Resources.ButtonConfig, "X,Y,A,B"), Resources.AIInactive };
+                    string.Format(Resources.ButtonConfig, "A,B,X,Y"), Resources.AIInactive };
                 AssertInOrder(game.Screen, chosen);
                 game.Press(One, Buttons.B);
                 Assert.Contains(Resources.MainMenu, game.Screen);
