@@ -165,8 +165,8 @@ namespace AvatarQuiz
         private ModelEntity NewModelEntity()
         {
             ModelEntity modelEntity = new ModelEntity();
-            // Next(0, 5) gives 0 to 4, so the scale is 0, 0.01, 0.02, 0.03 or 0.04.
-            modelEntity.Scale = (random.Next(0, 5) / 100f);
+            // Next(1, 6) gives 1 to 5, so the scale is 0.01, 0.02, 0.03, 0.04 or 0.05.
+            modelEntity.Scale = (random.Next(1, 6) / 100f);
             // Fall speed runs from 2.50 to 4.99 units per second. The 20.4-unit drop from 15.5 to
             // -4.9 therefore takes about 4.1 to 8.2 seconds.
             modelEntity.MyGravity = (random.Next(250, 500) / 100f);

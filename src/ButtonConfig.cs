@@ -146,8 +146,10 @@ namespace AvatarQuiz
                     return Buttons.X;
                 case "Y":
                     return Buttons.Y;
+                case "0":
+                    return default(Buttons);
             }
-            // Any text other than "A", "B", "X" or "Y" becomes A.
+            // An empty slot, encoded as "0", stays empty. Any other text becomes A.
             return Buttons.A;
         }
 

@@ -84,9 +84,9 @@ namespace AvatarQuiz
                     }
                 case TextAlignment.MiddleTop:
                     {
-                        // Centres the caption over the button. For a 40 px wide button and a 60 px
-                        // caption, X moves by -30 + 20 = -10.
-                        vector2 = new Vector2(vector2.X - spriteFont.MeasureString(buttonText).X / 2f + buttonTexture.Width / 2, vector2.Y + (buttonTexture.Height * scale - spriteFont.MeasureString(buttonText).Y) / 2f);
+                        // Centres the caption over the scaled button. For a 40 px wide button at
+                        // scale 1 and a 60 px caption, X moves by -30 + 20 = -10.
+                        vector2 = new Vector2(vector2.X - spriteFont.MeasureString(buttonText).X / 2f + buttonTexture.Width * scale / 2, vector2.Y + (buttonTexture.Height * scale - spriteFont.MeasureString(buttonText).Y) / 2f);
                         break;
                     }
             }

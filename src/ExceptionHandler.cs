@@ -134,7 +134,6 @@ namespace AvatarQuiz
                 return;
             }
             showCannotSend = false; 
-            SendMessage();
         }                 
         #endregion
 

@@ -58,9 +58,11 @@ namespace AvatarQuiz
         /// <returns>A Vector3 - should be the next position to move to</returns>
         public static Vector3 SmoothMove(this Vector3 currentPosition, Vector3 targetPosition)
         {
-            // The step is always one unit long, whatever the distance: (0,0,0) towards (10,0,0)
-            // gives (1,0,0).
+            // The step is one unit long, whatever the distance: (0,0,0) towards (10,0,0) gives
+            // (1,0,0). A target one unit away or nearer is reached in this step.
             Vector3 moveDirection = targetPosition - currentPosition;
+            if (moveDirection.Length() <= 1)
+                return targetPosition;
             moveDirection.Normalize();
             currentPosition += moveDirection;
             return currentPosition;
@@ -71,6 +73,8 @@ namespace AvatarQuiz
         public static Vector2 SmoothMove(this Vector2 currentPosition, Vector2 targetPosition)
         {
             Vector2 moveDirection = targetPosition - currentPosition;
+            if (moveDirection.Length() <= 1)
+                return targetPosition;
             moveDirection.Normalize();
             currentPosition += moveDirection;
             return currentPosition;

@@ -266,12 +266,11 @@ namespace AvatarQuiz
 
         /// <summary>
         /// Percent correct, truncated toward zero, e.g. 3 correct and 1 incorrect gives 75. A
-        /// record with no answers divides 0 by 0 and gives NaN, and converting NaN to int has no
-        /// defined result.
+        /// record with no answers gives 0.
         /// </summary>
         private int CalculatePercent(Record rec)
         {
-            return (int)((float.Parse(rec.Correct.ToString())) / ((float.Parse(rec.Correct.ToString()))
+            return (int)((float.Parse(rec.Correct.ToString())) / Math.Max(1f, (float.Parse(rec.Correct.ToString()))
                             + (float.Parse(rec.Incorrect.ToString()))) * 100);
         }
     }

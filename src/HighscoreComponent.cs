@@ -230,7 +230,7 @@ namespace AvatarQuiz
                     this.HighscoreLists.ResetScores();
                     this.isLoaded = this.HighscoreLists.Load(this.storageDevice, titleName);
                     DoLoad = false;
-                    if (this.HighscoreLists.AggregatedScores.Count > 0)
+                    if (this.HighscoreLists.AggregatedScores.Count > 0 && HighscoresChanged != null)
                         HighscoresChanged(this, HighscoreLists.AggregatedScores[0]);
 
                 }
@@ -242,7 +242,7 @@ namespace AvatarQuiz
                 {
                     this.HighscoreLists.Save(this.storageDevice, titleName);
                     DoSave = false;
-                    if (this.HighscoreLists.AggregatedScores.Count > 0)
+                    if (this.HighscoreLists.AggregatedScores.Count > 0 && HighscoresChanged != null)
                         HighscoresChanged(this, HighscoreLists.AggregatedScores[0]);
 
                 }            
@@ -316,10 +316,11 @@ namespace AvatarQuiz
                         StopImmediately();//exit out                       
                         elapsedAsClient = -random.Next(MINRANDOM, MAXRANDOM);
                     }                    
-                    // Keeps counting even after the switch to Host; JoinSession is still called
-                    // once this frame.
+                    // Keeps counting even after the switch to Host; JoinSession is only called while
+                    // still a client, so the next frame's CreateSession finds nothing pending.
                     elapsedWaitBetweenJoin += (float)gameTime.ElapsedGameTime.TotalSeconds;
-                    JoinSession();
+                    if (currentXboxState == XboxState.Client)
+                        JoinSession();
                 }
             }
         }

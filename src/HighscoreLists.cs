@@ -48,8 +48,7 @@ namespace AvatarQuiz
 
         /// <summary>
         /// Takes "a,b" and returns a's share of a+b as a truncated percent, for example "3,1" gives
-        /// 75. "0,0" divides by zero; the float result is NaN and the int cast gives no meaningful
-        /// percent. Bad numbers make float.Parse throw.
+        /// 75. "0,0" gives 0. Bad numbers make float.Parse throw.
         /// </summary>
         public int CalculatePercent(string stats)
         {
@@ -60,7 +59,7 @@ namespace AvatarQuiz
                     return 0;
                 float num1 = float.Parse(numbers[0]);
                 float num2 = float.Parse(numbers[1]);
-                float total = num1 + num2;
+                float total = Math.Max(1f, num1 + num2);
                 return (int)((num1 / total) * 100);
             }
             else

@@ -53,9 +53,11 @@ namespace AvatarQuiz
             GamePadWasConnected = new bool[MaxInputs];
         }
 
-        // Reads the latest state of the keyboard and gamepad.
-        public void Update()
+        // Reads the latest state of the keyboard and gamepad, and advances the repeat timer.
+        public void Update(GameTime gameTime)
         {
+            elapsedTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
+
             // Current is copied to Last before reading new state. Calling Update more than once
             // per frame would make Last equal Current and hide every new press.
             for (int i = 0; i < MaxInputs; ++i)

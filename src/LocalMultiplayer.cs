@@ -1990,11 +1990,14 @@ namespace AvatarQuiz
         }
 
         /// <summary>
-        /// A new render target and depth buffer are created on every call. The device's depth
-        /// buffer is swapped for one that matches the target size and restored afterwards.
+        /// A new render target and depth buffer are created on every call, and the previous ones
+        /// disposed. The device's depth buffer is swapped for one that matches the target size
+        /// and restored afterwards.
         /// </summary>
         private void RenderMainScreen(SpriteBatch spriteBatch)
         {
+            if (scoreRenderTarget != null)
+                scoreRenderTarget.Dispose();
             scoreRenderTarget = new RenderTarget2D(
                 ScreenManager.GraphicsDevice,
                 MAINSCREENWIDTH,
@@ -2045,6 +2048,7 @@ namespace AvatarQuiz
             // The original depth buffer is restored before the back buffer is reselected, so later
             // draws use the full-size buffer.
             ScreenManager.GraphicsDevice.DepthStencilBuffer = olddsb;
+            dsb.Dispose();
 
             ScreenManager.GraphicsDevice.SetRenderTarget(0, null);
             qTexture = scoreRenderTarget.GetTexture();
@@ -2055,6 +2059,8 @@ namespace AvatarQuiz
         /// </summary>
         private void RenderLecternPanel(SpriteBatch spriteBatch)
         {
+            if (hostLecternRenderTarget != null)
+                hostLecternRenderTarget.Dispose();
             hostLecternRenderTarget = new RenderTarget2D(
                 ScreenManager.GraphicsDevice,
                 (int)HOSTSCREENWIDTH,
@@ -2086,6 +2092,7 @@ namespace AvatarQuiz
             spriteBatch.End();
 
             ScreenManager.GraphicsDevice.DepthStencilBuffer = olddsb;
+            dsb.Dispose();
 
             ScreenManager.GraphicsDevice.SetRenderTarget(0, null);
             hTexture = hostLecternRenderTarget.GetTexture();
@@ -2909,8 +2916,8 @@ namespace AvatarQuiz
 
                         // Adds this player's lifetime accuracy, counting stored stats plus this
                         // game so far. For example, 30 correct and 10 incorrect gives 30 / 40 =
-                        // 0.75.
-                        score += (lifeTimeCorrect / (lifeTimeCorrect + lifeTimeIncorrect));
+                        // 0.75; no answers at all gives 0.
+                        score += (lifeTimeCorrect / Math.Max(1f, lifeTimeCorrect + lifeTimeIncorrect));
                     }
 
                 }

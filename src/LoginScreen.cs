@@ -68,8 +68,8 @@ namespace AvatarQuiz
         {            
             this.numQuestions = numQuestions;
 
-            // Static events subscribed here are never unsubscribed in the shown code, so the
-            // handlers keep this screen alive after it closes.
+            // Static events subscribed here are unsubscribed in UnloadContent, when the screen
+            // closes.
             SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInGamer_SignedIn);
             SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(SignedInGamer_SignedOut);
 
@@ -173,6 +173,8 @@ namespace AvatarQuiz
         /// </summary>
         public override void UnloadContent()
         {
+            SignedInGamer.SignedIn -= SignedInGamer_SignedIn;
+            SignedInGamer.SignedOut -= SignedInGamer_SignedOut;
             content.Unload();
         }
         #endregion
@@ -399,7 +401,7 @@ namespace AvatarQuiz
                     temp += new Vector2(0, font.MeasureString("X").Y);
                     spriteBatch.DrawString(font, String.Format(Resources.PercentageCorrect, 
                                                                (int)(((float)currentPlayerStatRecord.Correct / 
-                                                                      ((float)currentPlayerStatRecord.Correct + 
+                                                                      Math.Max(1f, (float)currentPlayerStatRecord.Correct + 
                                                                        (float)currentPlayerStatRecord.Incorrect))* 100)).ToString(),
                                                                temp, Color.Yellow);
                     temp += new Vector2(0, font.MeasureString("X").Y);

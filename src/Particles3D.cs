@@ -43,7 +43,7 @@ namespace AvatarQuiz
                 // (20) * elapsed, the fastest fall is 5.4 * 20 = 108 units per second.
                 Models[i].Velocity.Y = MathHelper.Clamp(Models[i].Velocity.Y, -TERMINALVELOCITY, TERMINALVELOCITY);
                 Models[i].Position += Models[i].Velocity * Models[i].Speed * elapsed;
-                Models[i].Alpha++;
+                Models[i].Alpha--;
 
             }
         }

@@ -22,9 +22,8 @@ namespace AvatarQuiz
                 {
                     StorageContainer container = device.OpenContainer(containerName);
                     string filepath = Path.Combine(container.Path, filename);
-                    // OpenOrCreate does not truncate, so a shorter XML document can leave old
-                    // bytes at the end of the file.
-                    using (var stream = File.Open(filepath, FileMode.OpenOrCreate))
+                    // Create truncates, so a shorter XML document replaces the whole file.
+                    using (var stream = File.Open(filepath, FileMode.Create))
                     {
                         var serializer = new XmlSerializer(this.Records.GetType());
                         serializer.Serialize(stream, this.Records);
@@ -49,6 +48,7 @@ namespace AvatarQuiz
                     // When the file is missing, Records is left untouched.
                     if (!File.Exists(filepath))
                     {
+                        container.Dispose();
                         return;
                     }
                     // Any exception, including a failed deserialize, is swallowed and the previous
@@ -107,6 +107,7 @@ namespace AvatarQuiz
                     string filepath = Path.Combine(container.Path, filename);
                     if (!File.Exists(filepath))
                     {
+                        container.Dispose();
                         return;
                     }
                     FileStream stream = File.Open(filepath, FileMode.Open, FileAccess.Read);

@@ -45,6 +45,7 @@ namespace AvatarQuiz
 
             while (!done)
             {
+                done = true;
                 foreach(string s in usedQuestions)
                 {
                     if (theQuestions[counter].QuestionID == s)
@@ -56,19 +57,17 @@ namespace AvatarQuiz
 
                     if (matched)
                     {
-                        // Calculate new question to test
+                        // Calculate new question to test, and check it against the whole list again
                         counter = random.Next(0, theQuestions.Count);
 
                         matched = false;
-
+                        break;
                     }
                     else
                     {
                         done = true;
                     }
                 }
-
-                done = true;
             }
 
             return theQuestions[counter];

@@ -99,6 +99,7 @@ namespace AvatarQuiz
                 if (input.CurrentGamePadStates[i].IsButtonDown(Buttons.Start))
                 {
                     LoadingScreen.Load(ScreenManager,true,null, new BackgroundScreen(), new MainMenuScreen());
+                    break;
                 }
             }
         }

@@ -22,8 +22,9 @@ namespace AvatarQuiz
         public void Load(StorageDevice storage_, string titleName_)
         {
             // Cleared before opening storage, so a missing or unreadable file leaves an empty
-            // list.
+            // list and Loaded false.
             QIDS = new List<int>();
+            Loaded = false;
 
             try
             {

@@ -189,12 +189,13 @@ namespace AvatarQuiz.Tests
 
         static void Press(ButtonConfig config, InputState input, Buttons button)
         {
+            GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero);
             GamePad.SetState(PlayerIndex.Two, new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button));
-            input.Update();
-            config.Update(input, PlayerIndex.Two, new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero));
+            input.Update(frame);
+            config.Update(input, PlayerIndex.Two, frame);
             GamePad.SetState(PlayerIndex.Two, new GamePadState());
-            input.Update();
-            config.Update(input, PlayerIndex.Two, new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero));
+            input.Update(frame);
+            config.Update(input, PlayerIndex.Two, frame);
         }
 
         [Fact]
@@ -218,6 +219,12 @@ namespace AvatarQuiz.Tests
             Assert.Equal(new[] { "Cid,9999,3,2" }, read.Records.Select(Line));
 
             read.ReadFile("playerstats.dat", device, "NoStats");
+            Assert.Equal(new[] { "Cid,9999,3,2" }, read.Records.Select(Line));
+
+            // The same through the XML Save and Load.
+            stats.Save("playerstats.xml", device, "Stats");
+            fewer.Save("playerstats.xml", device, "Stats");
+            read.Load("playerstats.xml", device, "Stats");
             Assert.Equal(new[] { "Cid,9999,3,2" }, read.Records.Select(Line));
         }
 

@@ -116,12 +116,15 @@ namespace AvatarQuiz.Tests
                 game.ToMainMenu();
                 game.Press(One, Buttons.A);
                 game.Press(One, Buttons.A);
+                LoginScreen left = game.Manager.GetScreens().OfType<LoginScreen>().Single();
                 game.Press(One, Buttons.B);
                 Assert.Contains(string.Format(Resources.ShortGame, 5) + " [Yellow]", game.Screen);
                 game.Press(One, Buttons.A);
 
                 game.Press(One, Buttons.A);
                 Assert.Contains("Player1 " + Resources.NotReady, game.Screen);
+                // The login screen left with B builds no card for the new sign-in.
+                Assert.Empty((System.Collections.IList)typeof(LoginScreen).GetField("AvatarCards", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(left));
                 AssertInOrder(game.Screen, string.Format(Resources.LifeTimeScore, 1234),
                     string.Format(Resources.QuestionsAnswered, 40), string.Format(Resources.PercentageCorrect, 75));
                 game.Press(One, Buttons.A);
@@ -245,22 +248,46 @@ namespace AvatarQuiz.Tests
             try
             {
                 GamePad.SetState(PlayerIndex.Three, Held(Buttons.DPadDown));
-                input.Update();
+                input.Update(Frame);
                 Assert.True(input.IsMenuDown(null));
-                input.Update();
+                input.Update(Frame);
                 Assert.False(input.IsMenuDown(null));
                 Assert.True(input.IsButtonPress(Buttons.DPadDown, PlayerIndex.Three, out pad));
 
                 GamePad.SetState(PlayerIndex.Three, new GamePadState());
-                input.Update();
+                input.Update(Frame);
                 GamePad.SetState(PlayerIndex.Three, Held(Buttons.DPadDown));
-                input.Update();
+                input.Update(Frame);
                 Assert.True(input.IsMenuDown(PlayerIndex.Three));
             }
             finally
             {
                 GamePad.SetState(PlayerIndex.Three, new GamePadState());
             }
+        }
+
+        [Fact]
+        public void AHeldStickMovesOnceAndThenOncePerRepeatDelay()
+        {
+            InputState input = new InputState();
+            PlayerIndex pad;
+            int moves = 0;
+            try
+            {
+                GamePad.SetState(PlayerIndex.Three, new GamePadState(new Vector2(1f, 0f), Vector2.Zero, 0f, 0f));
+                for (int frame = 0; frame < 20; frame++)
+                {
+                    input.Update(Frame);
+                    if (input.ThumbPadMoveLeftDZ(InputState.Direction.Right, PlayerIndex.Three, false, true, out pad))
+                        moves++;
+                }
+            }
+            finally
+            {
+                GamePad.SetState(PlayerIndex.Three, new GamePadState());
+            }
+            // 20 frames of 30 ms: the first one, then each fourth once 0.1 s has passed.
+            Assert.Equal(6, moves);
         }
 
         [Fact]
@@ -271,7 +298,7 @@ namespace AvatarQuiz.Tests
             try
             {
                 GamePad.SetState(PlayerIndex.Four, Held(Buttons.A));
-                input.Update();
+                input.Update(Frame);
                 Assert.False(input.IsMenuSelect(PlayerIndex.Three, out pad));
                 Assert.True(input.IsMenuSelect(PlayerIndex.Four, out pad));
                 Assert.True(input.IsMenuSelect(null, out pad));
@@ -326,6 +353,11 @@ namespace AvatarQuiz.Tests
 
         #region Helpers
 
+        /// <summary>
+        /// One 30 ms frame.
+        /// </summary>
+        static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(30), TimeSpan.Zero, TimeSpan.FromMilliseconds(30));
+
         static GamePadState Held(Buttons button)
         {
             return new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 0f, button);
@@ -337,10 +369,10 @@ namespace AvatarQuiz.Tests
         static void Tap(MenuScreen menu, InputState input, Buttons button)
         {
             GamePad.SetState(PlayerIndex.Four, Held(button));
-            input.Update();
+            input.Update(Frame);
             menu.HandleInput(input, null);
             GamePad.SetState(PlayerIndex.Four, new GamePadState());
-            input.Update();
+            input.Update(Frame);
             menu.HandleInput(input, null);
         }
 

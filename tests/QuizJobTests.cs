@@ -205,7 +205,7 @@ namespace AvatarQuiz.Tests
                     int composed = Guide.ComposedMessages.Count;
                     GamePad.Press(PlayerIndex.One, Buttons.A);
                     Assert.True(handler.RunOneFrame());
-                    Assert.True(Guide.ComposedMessages.Count > composed);
+                    Assert.Equal(composed + 1, Guide.ComposedMessages.Count);
                     Assert.StartsWith("The quiz broke -- ", Guide.ComposedMessages.Last());
 
                     Assert.True(handler.RunOneFrame());

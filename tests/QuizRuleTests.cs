@@ -122,5 +122,15 @@ namespace AvatarQuiz.Tests
         {
             Assert.Equal(expected, Text.WrapUsingEsc(text, maxChars));
         }
+
+        [Fact]
+        public void SmoothMoveStepsOneUnitAndStopsAtTheTarget()
+        {
+            Assert.Equal(new Vector3(1, 0, 0), Vector3.Zero.SmoothMove(new Vector3(10, 0, 0)));
+            Assert.Equal(new Vector3(0.5f, 0, 0), Vector3.Zero.SmoothMove(new Vector3(0.5f, 0, 0)));
+            Assert.Equal(new Vector3(2, 2, 2), new Vector3(2, 2, 2).SmoothMove(new Vector3(2, 2, 2)));
+            Assert.Equal(new Vector2(3, 0.5f), new Vector2(3, 0).SmoothMove(new Vector2(3, 0.5f)));
+            Assert.Equal(new Vector2(3, 3), new Vector2(3, 3).SmoothMove(new Vector2(3, 3)));
+        }
     }
 }

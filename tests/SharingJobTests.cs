@@ -39,10 +39,16 @@ namespace AvatarQuiz.Tests
                 NetworkSessionProperties properties = new NetworkSessionProperties();
                 properties[0] = 3;
                 properties[1] = 3;
+                // Nothing listens to its HighscoresChanged.
                 HighScoreComponent other = new HighScoreComponent(game.Game, properties, "OtherConsole");
-                other.HighscoresChanged += delegate { };
                 other.Update(Elapsed(1 / 60f));
                 other.AddScore(other.HighscoreLists.BuildHighScore("Guest", 900, "9,1", "Normal"));
+                other.Update(Elapsed(90));
+                Assert.Null(other.NetworkSession);
+                // A search that runs out in a frame that is due to find turns back to hosting.
+                other.Update(Elapsed(61));
+                other.Update(Elapsed(1 / 60f));
+                Assert.True(other.NetworkSession.IsHost);
                 other.Update(Elapsed(90));
                 Assert.Null(other.NetworkSession);
                 game.Game.Components.Add(other);
